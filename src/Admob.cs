@@ -36,10 +36,11 @@ public class Admob : MonoBehaviour
         LoadVideoAd();
     }
 
+    // Releases only the ads that exist: the scripts create no banner and no plain interstitial.
     public void CloseBanner()
     {
-        bannerView.Destroy();
-        interstitial.Destroy();
+        bannerView?.Destroy();
+        interstitial?.Destroy();
     }
 
     #region Interstitial Video Ad methods
@@ -83,8 +84,8 @@ public class Admob : MonoBehaviour
 
     public void Close()
     {
-        bannerView.Destroy();
-        interstitial.Destroy();
+        bannerView?.Destroy();
+        interstitial?.Destroy();
         interstitialVideo.Destroy();
     }
 

@@ -27,6 +27,15 @@ public class InputController : MonoBehaviour
         {
             GameplayController.Instance.ClickRedButton();
         }
+        // Touches: each finger that went down this frame presses the button under it.
+        touches = Input.touches;
+        for (int i = 0; i < touches.Length; i++)
+        {
+            if (touches[i].phase == TouchPhase.Began)
+            {
+                checkButton(touches[i].position);
+            }
+        }
     }
     /// <summary>
     /// Touch buttons are found by name under a 2D physics overlap at the touched world point. After

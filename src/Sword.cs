@@ -49,6 +49,12 @@ public class Sword : MonoBehaviour
             isFalling = false;
             edgeCollider.isTrigger = true;
         }
+
+        // Turns the way it was thrown until it stands.
+        if (!isStanding)
+        {
+            transform.Rotate(0, 0, speedRotate * Time.deltaTime);
+        }
     }
 
     private void OnCollisionEnter2D(Collision2D collision)

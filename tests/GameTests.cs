@@ -23,6 +23,9 @@ public class GameTests
         blue = GameObject.Find("Blue");
     }
 
+    // The middles of the touch buttons in screen pixels at 800 by 480.
+    private static readonly Vector2 RedButton = new Vector2(712, 24), BlueButton = new Vector2(88, 24);
+
     private static void Wait(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds * 60); i++)
@@ -98,7 +101,9 @@ public class GameTests
         controller.Click1vsComButton();
         Wait(4.1f);
         Assert.Null(GameObject.Find("Blue Button"));
-        Assert.NotNull(GameObject.Find("AI"));
+        Input.Tap(BlueButton);
+        Wait(1 / 60f);
+        Assert.True(blue.GetComponent<Pirate>().haveBullet);
         for (int i = 0; i < 120 && blue.GetComponent<Pirate>().haveBullet; i++)
         {
             // Red stands 30 degrees up to the right, within rangeAttack.
@@ -132,15 +137,16 @@ public class GameTests
     public void KeysAndButtonsThrowAHeldBulletAndJumpEmptyHanded()
     {
         StartMatch();
-        Input.Press(KeyCode.K);
+        Input.Tap(RedButton);
         controller.ClickBlueButton();
         Wait(1 / 60f);
-        Assert.False(red.GetComponent<Pirate>().haveBullet);
         Assert.True(Velocity(GameObject.Find("Bullet 1")).x < 0);
         Assert.True(Velocity(GameObject.Find("Bullet 2")).x > 0);
         Input.Press(KeyCode.D);
+        Input.Press(KeyCode.K);
         Wait(1 / 60f);
         Assert.Equal(8, Velocity(blue).y);
+        Assert.Equal(8, Velocity(red).y);
     }
 
     [Fact]
@@ -243,13 +249,21 @@ public class GameTests
     }
 
     [Fact]
-    public void FiveHitsWinAndShowTheRestartCountdown()
+    public void FiveHitsWinAndATapAfterTheRestartCountdownStartsANewMatch()
     {
         StartMatch();
         PlayFiveRounds(false, true);
         Assert.Equal("Blue wIn", Words("Win Text"));
-        Assert.StartsWith("- Tap to restart (", Words("Restart Text"));
         Assert.Equal("5", Words("Blue Score"));
+        Input.Tap(RedButton);
+        Wait(0.1f);
+        Assert.StartsWith("- Tap to restart (", Words("Restart Text"));
+        Wait(3);
+        Input.Tap(RedButton);
+        Wait(0.1f);
+        Assert.Null(GameObject.Find("Win Text"));
+        Assert.Equal("0", Words("Blue Score"));
+        Assert.Equal("3", Words("Start Text"));
     }
 
     [Fact]
@@ -359,9 +373,39 @@ public class GameTests
     }
 
     [Fact]
-    public void AdmobLoadsTheInterstitialAtStart()
+    public void AdmobLoadsTheInterstitialAtStartAndCloseReleasesIt()
     {
         Admob admob = UnityEngine.Object.FindObjectsOfType<Admob>().Last();
         Assert.True(admob.interstitialVideo.IsLoaded());
+        admob.CloseBanner();
+        admob.Close();
+        Assert.False(admob.interstitialVideo.IsLoaded());
+    }
+
+    // Job 14: no script throws a sword, so it runs on the engine's frames alone.
+    [Fact]
+    public void ASwordTurnsTheWayItIsThrownBouncesOffWallsAndStopsFallingOnGround()
+    {
+        GameObject go = new GameObject("Sword");
+        EdgeCollider2D edge = go.AddComponent<EdgeCollider2D>();
+        Rigidbody2D rg = go.AddComponent<Rigidbody2D>();
+        Sword sword = go.AddComponent<Sword>().Set("rg", rg).Set("edgeCollider", edge).Set("speedRotate", 360f);
+        sword.Fire(new Vector2(-4, 6));
+        Engine.Frame(0.1f);
+        Assert.Equal(324, go.transform.eulerAngles.z, 2);
+        Assert.True(edge.isTrigger);
+        Physics2D.Trigger(go, GameObject.Find("Left Wall"));
+        rg.velocity = new Vector2(rg.velocity.x, -3);
+        Engine.Frame(0.1f);
+        Assert.False(edge.isTrigger);
+        Physics2D.Collide(go, GameObject.Find("Right Wall"));
+        Assert.Equal(-1, rg.velocity.x);
+        Physics2D.Collide(go, GameObject.Find("Platform"));
+        Engine.Frame(0.1f);
+        Assert.Equal(0, rg.velocity.y);
+        Assert.Equal(288, go.transform.eulerAngles.z, 2);
+        sword.Fire(new Vector2(4, 6));
+        Engine.Frame(0.1f);
+        Assert.Equal(324, go.transform.eulerAngles.z, 2);
     }
 }
