@@ -49,8 +49,9 @@ public class Bullet : MonoBehaviour
         if(collision.gameObject.tag == "ChangeDirection")
         {
             // Bounces back at half the launch horizontal speed rather than the current one, so
-            // repeated wall hits do not keep shrinking the speed.
+            // repeated wall hits do not keep shrinking the speed; the next wall sends it back again.
             rg.velocity = new Vector2(vecX * -0.5f, rg.velocity.y);
+            vecX = -vecX;
         }
 
         if (collision.gameObject.tag == "Ground")

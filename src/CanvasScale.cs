@@ -18,9 +18,9 @@ public class CanvasScale : MonoBehaviour
         {
             // do on objects[i]
             objects[i].transform.localScale = new Vector3(objects[i].transform.localScale.x * ratioW,
-                objects[i].transform.localScale.y * ratioW, 0);
+                objects[i].transform.localScale.y * ratioW, objects[i].transform.localScale.z);
             objects[i].transform.position = new Vector3(objects[i].transform.position.x * ratioW,
-                objects[i].transform.position.y * ratioH);
+                objects[i].transform.position.y * ratioH, objects[i].transform.position.z);
         }
         
     }

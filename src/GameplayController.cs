@@ -314,6 +314,12 @@ public class GameplayController : MonoBehaviour
 
     public void ClickHomeButton()
     {
+        // Cancels a countdown or next round still pending, so nothing starts behind the menu.
+        next = false;
+        waitStart = false;
+        timeNext = 0;
+        timeStart = 0;
+        startText.gameObject.SetActive(false);
         pausePanel.SetActive(false);
         startPanel.SetActive(true);
         ai.gameObject.SetActive(false);

@@ -37,9 +37,9 @@ public class Sword : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Becomes solid only while falling, so it can land on platforms from above but not hit
-        // them from below.
-        if(rg.velocity.y < 0)
+        // Becomes solid while falling or standing, so it can land on platforms from above and
+        // rest there, but not hit them from below.
+        if(rg.velocity.y < 0 || isStanding)
         {
             isFalling = true;
             edgeCollider.isTrigger = false;

@@ -187,8 +187,9 @@ public class GameTests
         GameObject bullet = GameObject.Find("Bullet 1");
         float launchX = Velocity(bullet).x;
         Physics2D.Collide(bullet, GameObject.Find("Left Wall"));
-        Physics2D.Collide(bullet, GameObject.Find("Left Wall"));
         Assert.Equal(launchX * -0.5f, Velocity(bullet).x);
+        Physics2D.Collide(bullet, GameObject.Find("Right Wall"));
+        Assert.Equal(launchX * 0.5f, Velocity(bullet).x);
         bullet.transform.position = new Vector3(0, 0.5f);
         Physics2D.Collide(bullet, GameObject.Find("Platform"));
         Assert.NotEqual(0, Velocity(bullet).y);
@@ -320,6 +321,38 @@ public class GameTests
     }
 
     [Fact]
+    public void HomeCancelsAPendingCountdownOrNextRound()
+    {
+        controller.Click1vs1Button();
+        Wait(1);
+        controller.Pause();
+        controller.ClickHomeButton();
+        float x = red.transform.position.x;
+        Wait(4);
+        Assert.Equal(x, red.transform.position.x);
+        Assert.Null(GameObject.Find("Start Text"));
+        controller.Click1vs1Button();
+        Wait(1 / 60f);
+        Assert.Equal("3", Words("Start Text"));
+        Wait(4.1f);
+        Input.Press(KeyCode.K);
+        Wait(1 / 60f);
+        Physics2D.Trigger(GameObject.Find("Bullet 1"), blue);
+        Wait(1);
+        controller.Pause();
+        controller.ClickHomeButton();
+        Wait(2.1f);
+        Assert.False(blue.activeSelf);
+        // The next round of a new match still waits the whole timeWaitNext.
+        StartMatch();
+        Input.Press(KeyCode.K);
+        Wait(1 / 60f);
+        Physics2D.Trigger(GameObject.Find("Bullet 1"), blue);
+        Wait(1.5f);
+        Assert.False(blue.activeSelf);
+    }
+
+    [Fact]
     public void NoPauseAfterAWin()
     {
         StartMatch();
@@ -403,6 +436,7 @@ public class GameTests
         Physics2D.Collide(go, GameObject.Find("Platform"));
         Engine.Frame(0.1f);
         Assert.Equal(0, rg.velocity.y);
+        Assert.False(edge.isTrigger);
         Assert.Equal(288, go.transform.eulerAngles.z, 2);
         sword.Fire(new Vector2(4, 6));
         Engine.Frame(0.1f);
