@@ -117,17 +117,15 @@ public class AI : MonoBehaviour
             Vector2 vec;
             vec.x = bullet.transform.position.x - transform.position.x;
             vec.y = bullet.transform.position.y - transform.position.y;
-            float f = 0;
-
             // get the rotate
-            f = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
+            float angle = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
 
             if (bullet.transform.position.x < transform.position.x)
             {
-                f = 180 - f;
+                angle = 180 - angle;
             }
 
-            if (f > angleJumpMin && f < angleJumpMax)
+            if (angle > angleJumpMin && angle < angleJumpMax)
             {
                 blue.Jump();
             }
@@ -159,13 +157,11 @@ public class AI : MonoBehaviour
             Vector2 vec;
             vec.x = red.transform.position.x - transform.position.x;
             vec.y = red.transform.position.y - transform.position.y;
-            float f = 0;
-
             // get the rotate
-            f = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
+            float angle = Mathf.Atan2(vec.y, vec.x) * Mathf.Rad2Deg;
 
-            float a = arrow.transform.eulerAngles.z;
-            if (f > a - 5 && f < a + 5 && canAttack && Mathf.Abs(vec.x) < rangeAttack)
+            float arrowAngle = arrow.transform.eulerAngles.z;
+            if (angle > arrowAngle - 5 && angle < arrowAngle + 5 && canAttack && Mathf.Abs(vec.x) < rangeAttack)
             {
                 blue.Attack();
                 // Both waits restart after a throw, so the computer cannot attack or jump again

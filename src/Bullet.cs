@@ -59,11 +59,11 @@ public class Bullet : MonoBehaviour
             if (isFalling)
             {
                 onGround = true;
-                Vector3 v = collision.contacts[0].point;
-                Vector3 v1 = collider.bounds.center;
+                Vector3 contact = collision.contacts[0].point;
+                Vector3 center = collider.bounds.center;
                 // Stops only when the contact lies under the bullet within its radius, so grazing
                 // a ledge edge does not stop it.
-                if (v.y <= v1.y - radius && (v.x < v1.x + radius && v.x > v1.x - radius))
+                if (contact.y <= center.y - radius && (contact.x < center.x + radius && contact.x > center.x - radius))
                 {
                     rg.velocity = Vector2.zero;
                     gameObject.layer = LayerMask.NameToLayer("Bullet");

@@ -143,7 +143,7 @@ public class Pirate : MonoBehaviour
         // convert to rad
         angle *= Mathf.Deg2Rad;
 
-        // calculate veclocity of bullet
+        // calculate velocity of bullet
         vecBullet.x = speedBullet * Mathf.Cos(angle);
         vecBullet.y = speedBullet * Mathf.Sin(angle);
 
@@ -204,8 +204,8 @@ public class Pirate : MonoBehaviour
         arrow.Flip();
     }
 
-    public void FlipX(bool b)
+    public void FlipX(bool flip)
     {
-        spr.flipX = b;
+        spr.flipX = flip;
     }
 }
