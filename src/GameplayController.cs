@@ -205,8 +205,8 @@ public class GameplayController : MonoBehaviour
 
     void SpawnExplosion(Vector3 pos)
     {
-        GameObject enemy = (GameObject)Instantiate(explosion);
-        enemy.transform.position = pos;
+        GameObject newExplosion = Instantiate(explosion);
+        newExplosion.transform.position = pos;
     }
 
     public void Next()

@@ -43,11 +43,10 @@ public class InputController : MonoBehaviour
     /// </summary>
     void checkButton(Vector3 pos)
     {
-        Vector3 v = Camera.main.ScreenToWorldPoint(pos);
-        Vector2 pos2 = new Vector2(v.x, v.y);
-        if (Physics2D.OverlapPoint(pos2))
+        Vector2 worldPoint = Camera.main.ScreenToWorldPoint(pos);
+        if (Physics2D.OverlapPoint(worldPoint))
         {
-            GameObject go = Physics2D.OverlapPoint(pos2).gameObject;
+            GameObject go = Physics2D.OverlapPoint(worldPoint).gameObject;
             if (go.name == "Blue Button")
             {
                 if (GameplayController.Instance.winGame)
