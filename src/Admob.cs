@@ -25,8 +25,7 @@ public class Admob : MonoBehaviour
         {
             instance = this;
         }
-        MobileAds.Initialize(appId
-            );
+        MobileAds.Initialize(appId);
         DontDestroyOnLoad(gameObject);
     }
 

@@ -373,7 +373,7 @@ public class GameTests
         Assert.Contains("play.google.com/store/apps/details?id=", console.ToString());
     }
 
-    // Job 12: scale and position follow the screen's size against 800 by 480.
+    // Scale and position follow the screen's size against 800 by 480.
     [Theory]
     [InlineData(1600, 960, 2f)]
     [InlineData(800, 480, 1f)]
@@ -415,7 +415,7 @@ public class GameTests
         Assert.False(admob.interstitialVideo.IsLoaded());
     }
 
-    // Job 14: no script throws a sword, so it runs on the engine's frames alone.
+    // No script throws a sword, so it runs on the engine's frames alone.
     [Fact]
     public void ASwordTurnsTheWayItIsThrownBouncesOffWallsAndStopsFallingOnGround()
     {
